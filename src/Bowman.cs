@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Bowman : Enemy
+{
+    public override void Init()
+    {
+        weaponManager.EquipBow();
+    }
+}

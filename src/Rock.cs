@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Rock : Enemy
+{
+    public override void Init()
+    {
+        weaponManager.EquipRock();
+    }
+}

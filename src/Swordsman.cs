@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Swordsman : Enemy
+{
+    public override void Init()
+    {
+        weaponManager.EquipSword();
+    }
+}

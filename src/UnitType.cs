@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum UnitType { Player, Swordsman, Bowman, Bee, Alex, Rock, Jordan }
