@@ -44,7 +44,7 @@ public class ErrorHandler : MonoBehaviour
             {
                 return "Type Error (No instance). This means you're trying to use a function with values of a type that the function is not defined for. See the compiler output for more details.\n";
             }
-            if (line.ToLower().Contains("non exhaustive"))
+            if (line.ToLower().Contains("non-exhaustive"))
             {
                 return "Runtime Error (Non-exhaustive patterns). This means that you're doing pattern matching and there is some input that doesn't match any of the patterns. See the compiler output for more details.\n";
             }

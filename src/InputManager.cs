@@ -22,6 +22,7 @@ public class InputManager : MonoBehaviour
     [SerializeField] private TMP_InputField inputCode;
     [SerializeField] private TMP_InputField inputFunction;
     [SerializeField] private TMP_InputField definitionsCode;
+    [SerializeField] private string apiUrl = "https://api.jdoodle.com/v1/execute";
 
     private readonly object _locker = new object();
     private bool _isRequestInProgress = false;
@@ -174,7 +175,7 @@ public class InputManager : MonoBehaviour
 
         try
         {
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create("https://api.jdoodle.com/v1/execute");
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(apiUrl);
             request.Method = "POST";
             request.ContentType = "application/json";
 
@@ -241,5 +242,10 @@ public class InputManager : MonoBehaviour
         inputCode.interactable = false;
         inputFunction.interactable = false;
         button.interactable = false;
+    }
+
+    private void ResetRequestFlag()
+    {
+        _isRequestInProgress = false;
     }
 }

@@ -17,6 +17,7 @@ public class MainMenu : MonoBehaviour
     public void ContinueGame()
     {
         int SceneToLoad = PlayerPrefs.GetInt("SavedScene");
+        SceneManager.LoadScene(SceneToLoad);
     }
 
     public void BackToMainMenu()
