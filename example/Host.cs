@@ -34,7 +34,7 @@ public class Host
             "type" => Type(rest),
             "hover" => Hover(rest),
             "key" when rest == "space" => Press(),
-            "wait" => Wait(float.Parse(rest, CultureInfo.InvariantCulture)),
+            "wait" when float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds) => Wait(seconds),
             "show" => Show(),
             "" => "",
             _ => "Unknown line: " + line + "\n",

@@ -63,16 +63,15 @@ public class EndingTests
         var host = Level(1);
         for (int turn = 1; turn < 5; turn++) Reply(host, Command("Move", "alex") + " West");
         Assert.False(Shown("End Game Panel"));
-        Reply(host, Command("Move", "alex") + " North");
-        AssertEnded(host, "You lost. Press Restart to try again.");
+        Place("alex", 6, 4);
+        Reply(host, Command("Heal", "alex"));
+        AssertEnded(host, "You won! Well done.");
 
         host = Level(2);
         HaskellManager.Instance.Set("maxTurns", 1);
-        Place("alex", 5, 2);
-        Place("jordan", 6, 5);
-        Hero("swordsman").health = 30;
-        Hero("bowman").health = 30;
-        Reply(host, Command("Attack", "alex", "swordsman"), Command("Attack", "jordan", "bowman"));
-        Assert.Equal("You won! Well done.", Text("End Game Text"));
+        Place("alex", 4, 1);
+        Reply(host, Command("Heal", "alex"));
+        Assert.DoesNotContain("attacked alex", Text("Result"));
+        Assert.Equal("You lost. Press Restart to try again.", Text("End Game Text"));
     }
 }
