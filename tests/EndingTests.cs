@@ -21,8 +21,8 @@ public class EndingTests
         var host = Level(2);
         Place("alex", 5, 2);
         Place("jordan", 6, 5);
-        Hero("swordsman").health = 30;
-        Hero("bowman").health = 30;
+        UnitNamed("swordsman").health = 30;
+        UnitNamed("bowman").health = 30;
         Reply(host, Command("Attack", "alex", "swordsman"), Command("Attack", "jordan", "bowman"));
         Assert.Contains("swordsman died.\n", Text("Result"));
         Assert.Equal(2, UnitsManager.Instance.GetDeadUnits().Count);
@@ -39,8 +39,8 @@ public class EndingTests
         var host = Level(2);
         Place("alex", 6, 5);
         Place("jordan", 5, 0);
-        Hero("alex").health = 10;
-        Hero("jordan").health = 10;
+        UnitNamed("alex").health = 10;
+        UnitNamed("jordan").health = 10;
         Reply(host, Command("EquipSword", "alex"));
         Assert.Contains("jordan died.\n", Text("Result"));
         Assert.Contains("alex died.\n", Text("Result"));

@@ -39,11 +39,11 @@ public static class Play
         return command + string.Concat(units.Select(u => $" (Unit {{name = \"{u}\", health = 100.0, position = (0,0), range = 1}})"));
     }
 
-    public static Unit Hero(string name) => UnitsManager.Instance.FindUnit(name);
+    public static Unit UnitNamed(string name) => UnitsManager.Instance.FindUnit(name);
 
-    public static (int, int) At(string name) => (Hero(name).OccupiedTile.x, Hero(name).OccupiedTile.y);
+    public static (int, int) At(string name) => (UnitNamed(name).OccupiedTile.x, UnitNamed(name).OccupiedTile.y);
 
-    public static void Place(string name, int x, int y) => GridManager.Instance.GetTileAtPosition(new Vector2(x, y)).SetUnit(Hero(name));
+    public static void Place(string name, int x, int y) => GridManager.Instance.GetTileAtPosition(new Vector2(x, y)).SetUnit(UnitNamed(name));
 
     public static bool Shown(string name) => GameObject.Find(name) != null;
 

@@ -19,13 +19,13 @@ public class TurnTests
         Assert.Equal(new[] { "alex", "jordan", "swordsman", "bowman" }, UnitsManager.Instance.GetSpawnedUnits().Select(u => u.unitName));
         Assert.Equal((6, 4), At("bowman"));
         Assert.Equal(new[] { "Sword", "Sword", "Sword", "Bow" }, UnitsManager.Instance.GetSpawnedUnits().Select(u => u.weaponManager.currentWeapon.weaponName));
-        Assert.Single(Hero("bowman").weaponManager.weapons, w => w.activeSelf);
+        Assert.Single(UnitNamed("bowman").weaponManager.weapons, w => w.activeSelf);
 
         host.Do("click Main Menu");
         host.Do("click Main Menu Yes");
         host.Do("click Play");
         host.Do("click Level 3");
-        Assert.IsType<Hero1>(Hero("hero"));
+        Assert.IsType<Hero1>(UnitNamed("hero"));
         Assert.Equal(new[] { "Bow", "Bow", "Stinger", "Rock" }, UnitsManager.Instance.GetSpawnedUnits().Select(u => u.weaponManager.currentWeapon.weaponName));
 
         Level(1);
@@ -54,7 +54,7 @@ public class TurnTests
         Reply(host, Command("Move", "alex") + " East", Command("Move", "jordan") + " East", Command("Heal", "alex"), Command("Move", "alex") + " North",
             Command("EquipBow", "alex"), Command("Move", "alex") + " North");
         Assert.Equal((2, 2), At("alex"));
-        Assert.Equal("Bow", Hero("alex").weaponManager.currentWeapon.weaponName);
+        Assert.Equal("Bow", UnitNamed("alex").weaponManager.currentWeapon.weaponName);
     }
 
     [Fact]
@@ -64,23 +64,23 @@ public class TurnTests
         Reply(host, Command("Attack", "alex", "swordsman"), Command("EquipBow", "alex"), Command("Move", "alex") + " East", Command("Attack", "alex", "swordsman"));
         Assert.Contains("alex could not reach swordsman with the weapon Sword.", Text("Result"));
         Assert.Contains("swordsman health: (60) -> (40).", Text("Result"));
-        Assert.Equal(40f / 60, Hero("swordsman").healthBar.GetComponent<Slider>().value, 4);
-        Assert.Equal(new[] { "Bow" }, Hero("alex").weaponManager.weapons.Where(w => w.activeSelf).Select(w => w.name));
+        Assert.Equal(40f / 60, UnitNamed("swordsman").healthBar.GetComponent<Slider>().value, 4);
+        Assert.Equal(new[] { "Bow" }, UnitNamed("alex").weaponManager.weapons.Where(w => w.activeSelf).Select(w => w.name));
 
         Reply(host, Command("EquipSword", "alex"), Command("Attack", "alex", "swordsman"));
-        Assert.Equal("Sword", Hero("alex").weaponManager.currentWeapon.weaponName);
-        Assert.Equal(40, Hero("swordsman").health);
+        Assert.Equal("Sword", UnitNamed("alex").weaponManager.currentWeapon.weaponName);
+        Assert.Equal(40, UnitNamed("swordsman").health);
     }
 
     [Fact]
     public void HealAddsTenUpToMaxHealth()
     {
         var host = Level(2);
-        Hero("alex").health = 85;
+        UnitNamed("alex").health = 85;
         Reply(host, Command("Heal", "alex"), Command("Heal", "alex"));
-        Assert.Equal(100, Hero("alex").health);
+        Assert.Equal(100, UnitNamed("alex").health);
         Assert.Contains("alex health: (85) -> (95).\nalex health: (95) -> (100).", Text("Result"));
-        Assert.Equal(1, Hero("alex").healthBar.GetComponent<Slider>().value);
+        Assert.Equal(1, UnitNamed("alex").healthBar.GetComponent<Slider>().value);
     }
 
     [Fact]
@@ -88,11 +88,11 @@ public class TurnTests
     {
         var host = Level(2);
         Reply(host, Command("Move", "alex") + " East", Command("Move", "alex") + " East", Command("Move", "alex") + " East", Command("Attack", "alex", "swordsman"));
-        Assert.Equal(30, Hero("swordsman").health);
+        Assert.Equal(30, UnitNamed("swordsman").health);
         Assert.Contains("swordsman attacked alex for 30 damage.\n", Text("Result"));
         Assert.Contains("bowman attacked alex for 20 damage.\n", Text("Result"));
-        Assert.Equal(50, Hero("alex").health);
-        Assert.Equal(0, ((Hero)Hero("alex")).attackCountPerTurn);
+        Assert.Equal(50, UnitNamed("alex").health);
+        Assert.Equal(0, ((Hero)UnitNamed("alex")).attackCountPerTurn);
     }
 
     [Fact]
@@ -100,12 +100,12 @@ public class TurnTests
     {
         var host = Level(3);
         Reply(host, Command("Move", "hero") + " East", Command("Attack", "hero", "bee"));
-        Assert.Equal(10, Hero("bee").health);
-        Assert.Equal(90, Hero("hero").health);
+        Assert.Equal(10, UnitNamed("bee").health);
+        Assert.Equal(90, UnitNamed("hero").health);
 
         Place("alex", 5, 2);
         Reply(host, Command("Heal", "hero"));
         Assert.Contains("bee attacked alex for 10 damage.\n", Text("Result"));
-        Assert.Equal(90, Hero("alex").health);
+        Assert.Equal(90, UnitNamed("alex").health);
     }
 }
