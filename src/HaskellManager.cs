@@ -152,8 +152,8 @@ public class HaskellManager : MonoBehaviour
                 // Extract names from the Attack command
                 if (TryParseAttack(line, out string attackerName, out string defenderName))
                 {
-                    Unit attacker = UnitsManager.Instance.FindUnit(attackerName);
-                    Unit defender = UnitsManager.Instance.FindUnit(defenderName);
+                    Unit attacker = UnitsManager.Instance.FindUnit(attackerName) as Hero;
+                    Unit defender = UnitsManager.Instance.FindUnit(defenderName) as Enemy;
 
                     if (attacker == null)
                     {

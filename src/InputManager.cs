@@ -77,11 +77,16 @@ public class InputManager : MonoBehaviour
                 // Runs to completion before the next line because the request and response are
                 // handled synchronously; the command coroutine started inside it keeps running
                 // after this method returns.
-                SendPostRequest(PrepareCode(inputCode.text, inputFunction.text, definitionsCode.text));
+                try
+                {
+                    SendPostRequest(PrepareCode(inputCode.text, inputFunction.text, definitionsCode.text));
+                }
+                finally
+                {
+                    button.enabled = true;
 
-                button.enabled = true;
-
-                _isRequestInProgress = false;
+                    _isRequestInProgress = false;
+                }
                 requestCount++;
             }
         }
@@ -196,8 +201,8 @@ public class InputManager : MonoBehaviour
             }
 
             HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-            // A 5xx status only prints a message and reading continues; other non-OK codes throw a
-            // plain Exception, which the WebException handler below doesn't catch.
+            // GetResponse throws a WebException for 4xx and 5xx, so only other 2xx codes get here;
+            // they throw a plain Exception, which the WebException handler below doesn't catch.
             if (response.StatusCode != HttpStatusCode.OK)
             {
                 if ((int)response.StatusCode >= 500 && (int)response.StatusCode < 600)
@@ -228,7 +233,15 @@ public class InputManager : MonoBehaviour
         catch (WebException ex)
         {
             Debug.Log(ex.Message);
-            HaskellManager.Instance.displayResult("ERROR. Could not connect to the server. Please check your internet connection.\n");
+            if (ex.Response is HttpWebResponse errorResponse && (int)errorResponse.StatusCode >= 500 && (int)errorResponse.StatusCode < 600)
+            {
+                // Handle internal server error
+                HaskellManager.Instance.displayResult("ERROR. Connected to the server, but an internal server error occurred. Please try again. \n");
+            }
+            else
+            {
+                HaskellManager.Instance.displayResult("ERROR. Could not connect to the server. Please check your internet connection.\n");
+            }
             Invoke("ResetRequestFlag", 2f);
         }
     }

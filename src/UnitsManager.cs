@@ -108,7 +108,7 @@ public class UnitsManager : MonoBehaviour
     /// </summary>
     public bool TryMove(string heroName, string direction)
     {
-        var hero = (Hero)FindUnit(heroName);
+        var hero = FindUnit(heroName) as Hero;
         if (hero == null)
         {
             HaskellManager.Instance.displayResult("Hero " + heroName + " not found.\n");
@@ -187,7 +187,7 @@ public class UnitsManager : MonoBehaviour
     /// </summary>
     public bool TryHeal(string heroName)
     {
-        var hero = (Hero)FindUnit(heroName);
+        var hero = FindUnit(heroName) as Hero;
         if (hero == null)
         {
             HaskellManager.Instance.displayResult("Hero " + heroName + " not found.\n");
@@ -219,7 +219,7 @@ public class UnitsManager : MonoBehaviour
     /// </summary>
     public bool TryEquipSword(string heroName)
     {
-        var hero = (Hero)FindUnit(heroName);
+        var hero = FindUnit(heroName) as Hero;
         if (hero == null)
         {
             HaskellManager.Instance.displayResult("Hero " + heroName + " not found.\n");
@@ -235,7 +235,7 @@ public class UnitsManager : MonoBehaviour
 
     public bool TryEquipBow(string heroName)
     {
-        var hero = (Hero)FindUnit(heroName);
+        var hero = FindUnit(heroName) as Hero;
         if (hero == null)
         {
             HaskellManager.Instance.displayResult("Hero " + heroName + " not found.\n");

@@ -1,6 +1,7 @@
 using System.Net;
 using System.Net.Sockets;
 using System.Text.Json;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 using static Play;
@@ -54,7 +55,8 @@ public class CompileTests
     [Fact]
     public void EmptyCodeOrFunctionNameSendsNothing()
     {
-        Scenes.ServiceAddress = "http://127.0.0.1:" + FreePort() + "/v1/execute";
+        var port = FreePort();
+        Scenes.ServiceAddress = $"http://127.0.0.1:{port}/v1/execute";
         var host = Compile(Level(1), "", "moves");
         Assert.Equal("ERROR. Please enter your code.\n", Text("Result"));
         Compile(host, "moves = []", "");
@@ -63,6 +65,17 @@ public class CompileTests
 
         Compile(host, "moves = []", "moves");
         Assert.EndsWith("ERROR. Could not connect to the server. Please check your internet connection.\n", Text("Result"));
+
+        // A page where the service's JSON should be must not leave Compile stuck.
+        var page = new HttpListener();
+        page.Prefixes.Add($"http://127.0.0.1:{port}/");
+        page.Start();
+        Task.Run(() => { var context = page.GetContext(); context.Response.OutputStream.Write("<html></html>"u8); context.Response.Close(); });
+        Compile(host, "moves = [Move alex East]", "moves");
+        page.Stop();
+        InputManager.Instance.Set("apiUrl", ServiceAddress);
+        Compile(host, "moves = [Move alex East]", "moves");
+        Assert.Equal((2, 1), At("alex"));
     }
 
     [Fact]

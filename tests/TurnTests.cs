@@ -36,10 +36,13 @@ public class TurnTests
     public void MoveGoesOnlyToFreeTilesOnTheGrid()
     {
         var host = Level(2);
-        Reply(host, Command("Move", "jordan") + " East", Command("Move", "alex") + " South", Command("Move", "alex") + " South", Command("Move", "jordan") + " South");
+        Reply(host, Command("Move", "jordan") + " East", Command("Move", "alex") + " South", Command("Move", "alex") + " South", Command("Move", "jordan") + " South",
+            Command("Move", "swordsman") + " West");
         Assert.Equal((1, 0), At("alex"));
         Assert.Equal((1, 3), At("jordan"));
         Assert.Contains("Turn  1\nHero could not move East. Perhaps there is an obstacle in the way or it the new location is out of bounds.\nalex moved South.\nHero could not move South.", Text("Result"));
+        Assert.Contains("Hero swordsman not found.\n", Text("Result"));
+        Assert.Equal((5, 1), At("swordsman"));
 
         Place("jordan", 1, 1);
         Reply(host, Command("Move", "alex") + " North", Command("Move", "alex") + " East", Command("Move", "alex") + " West");
@@ -61,13 +64,15 @@ public class TurnTests
     public void AttackReachesAsFarAsTheWeaponAndEquipChangesIt()
     {
         var host = Level(2);
-        Reply(host, Command("Attack", "alex", "swordsman"), Command("EquipBow", "alex"), Command("Move", "alex") + " East", Command("Attack", "alex", "swordsman"));
+        Reply(host, Command("Attack", "swordsman", "alex"), Command("Attack", "alex", "jordan"), Command("EquipBow", "bowman"),
+            Command("Attack", "alex", "swordsman"), Command("EquipBow", "alex"), Command("Move", "alex") + " East", Command("Attack", "alex", "swordsman"));
+        Assert.Contains("Turn  1\nHero not found\nEnemy not found\nHero bowman not found.\n", Text("Result"));
         Assert.Contains("alex could not reach swordsman with the weapon Sword.", Text("Result"));
         Assert.Contains("swordsman health: (60) -> (40).", Text("Result"));
         Assert.Equal(40f / 60, UnitNamed("swordsman").healthBar.GetComponent<Slider>().value, 4);
         Assert.Equal(new[] { "Bow" }, UnitNamed("alex").weaponManager.weapons.Where(w => w.activeSelf).Select(w => w.name));
 
-        Reply(host, Command("EquipSword", "alex"), Command("Attack", "alex", "swordsman"));
+        Reply(host, Command("EquipSword", "swordsman"), Command("EquipSword", "alex"), Command("Attack", "alex", "swordsman"));
         Assert.Equal("Sword", UnitNamed("alex").weaponManager.currentWeapon.weaponName);
         Assert.Equal(40, UnitNamed("swordsman").health);
     }
@@ -77,9 +82,9 @@ public class TurnTests
     {
         var host = Level(2);
         UnitNamed("alex").health = 85;
-        Reply(host, Command("Heal", "alex"), Command("Heal", "alex"));
+        Reply(host, Command("Heal", "swordsman"), Command("Heal", "alex"), Command("Heal", "alex"));
         Assert.Equal(100, UnitNamed("alex").health);
-        Assert.Contains("alex health: (85) -> (95).\nalex health: (95) -> (100).", Text("Result"));
+        Assert.Contains("Hero swordsman not found.\nalex health: (85) -> (95).\nalex health: (95) -> (100).", Text("Result"));
         Assert.Equal(1, UnitNamed("alex").healthBar.GetComponent<Slider>().value);
     }
 
