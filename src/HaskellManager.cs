@@ -152,8 +152,8 @@ public class HaskellManager : MonoBehaviour
                 // Extract names from the Attack command
                 if (TryParseAttack(line, out string attackerName, out string defenderName))
                 {
-                    Unit attacker = UnitsManager.Instance.FindUnit(attackerName) as Hero;
-                    Unit defender = UnitsManager.Instance.FindUnit(defenderName) as Enemy;
+                    Hero attacker = UnitsManager.Instance.FindUnit(attackerName) as Hero;
+                    Enemy defender = UnitsManager.Instance.FindUnit(defenderName) as Enemy;
 
                     if (attacker == null)
                     {
@@ -169,9 +169,7 @@ public class HaskellManager : MonoBehaviour
                     }
                     else if (attacker != null && defender != null && attacker.isAlive)
                     {
-                        Hero attackerAsHero = (Hero)attacker;
-                        Enemy defenderAsEnemy = (Enemy)defender;
-                        attackerAsHero.Attack(defenderAsEnemy, maxAttacksPerTurn);
+                        attacker.Attack(defender, maxAttacksPerTurn);
                         // Counts as one move once Attack is called, whatever its outcome.
                         moves += 1;
 
