@@ -39,14 +39,14 @@ public class GridManager : MonoBehaviour
             for (int y = 0; y < mapData.height; y++)
             {
                 // A cell value of 0 gives grass; any other value gives water.
-                var randomTile = mapData.tiles[x, y] == 0 ? grassTile : waterTile;
+                var tilePrefab = mapData.tiles[x, y] == 0 ? grassTile : waterTile;
 
                 if (isGoal && x == mapData.goalSpawnPoint.x && y == mapData.goalSpawnPoint.y)
                 {
-                    randomTile = goalTile;
+                    tilePrefab = goalTile;
                 }
 
-                var spawnedTile = Instantiate(randomTile, new Vector3(x, y), Quaternion.identity);
+                var spawnedTile = Instantiate(tilePrefab, new Vector3(x, y), Quaternion.identity);
                 spawnedTile.name = $"Tile {x} {y}";
 
                 spawnedTile.x = x;
